@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Arkanoid
+{
+    public class Brick : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Arkanoid
+{
+    public static class MenuPauseState
+    {
+        public static bool Eneable;
+    }
+}
