@@ -17,7 +17,6 @@ namespace Arkanoid
             startPosition = transform.position;
         }
 
-        // Keeps the ball at speed, so a speed capsule changes a ball already in flight.
         private void FixedUpdate() => rb.velocity = rb.velocity.normalized * speed;
 
         public void Launch(Vector2 direction)
@@ -34,7 +33,6 @@ namespace Arkanoid
             Launch(direction);
         }
 
-        // The ball runs the coroutine, since the brick is destroyed before it ends.
         private void OnCollisionEnter2D(Collision2D collision)
         {
             Brick brick = collision.gameObject.GetComponent<Brick>();

@@ -1,5 +1,4 @@
-// A stand-in for the Unity engine, with only what this game calls: no physics, sound or drawing.
-#pragma warning disable CS0660, CS0661
+// A stand-in for the Unity engine: only what this game calls; no physics, sound or drawing.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -38,10 +37,10 @@ namespace UnityEngine
 
     public class GameObject : Object
     {
-        internal static readonly List<GameObject> all = new();
-        internal readonly List<Component> components = new();
+        internal static List<GameObject> all = new();
+        internal List<Component> components = new();
         public string tag;
-        public bool activeSelf { get; private set; } = true;
+        public bool activeSelf = true;
 
         public GameObject()
         {
@@ -60,7 +59,6 @@ namespace UnityEngine
             GetComponent<T>() ?? children.Select(c => c.GetComponentInChildren<T>()).FirstOrDefault(c => c != null);
         public T AddComponent<T>() where T : Component, new() => Attach(new T());
 
-        // How the host reports a contact or a click.
         public void SendMessage(string methodName, object value = null)
         {
             foreach (var part in components)
@@ -78,7 +76,7 @@ namespace UnityEngine
 
         internal GameObject Copy(Transform parent)
         {
-            var copy = new GameObject { tag = tag, activeSelf = activeSelf };
+            var copy = new GameObject { tag = tag };
             copy.components.Clear();
             foreach (var part in components)
                 copy.Attach(part.Clone());
@@ -91,7 +89,7 @@ namespace UnityEngine
 
     public class Component : Object
     {
-        public GameObject gameObject { get; internal set; }
+        public GameObject gameObject;
         public Transform transform => gameObject.transform;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T GetComponentInChildren<T>() where T : class => gameObject.GetComponentInChildren<T>();
@@ -119,26 +117,27 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public void MovePosition(Vector2 position) => transform.position = position;
+        internal Vector3? target;
+        public void MovePosition(Vector2 position) => target = position;
     }
 
     public class FixedJoint2D : Behaviour { }
     public class Collider2D : Behaviour { }
     public class BoxCollider2D : Collider2D { }
 
-    public class Collision2D { public GameObject gameObject; }
+    public record Collision2D(GameObject gameObject);
 
     public class SpriteRenderer : Component { public Color color; }
 
     public class AudioSource : Behaviour
     {
-        public bool isPlaying { get; private set; }
+        public bool isPlaying;
         public void Play() => isPlaying = true;
     }
 
     public class Camera : Behaviour
     {
-        public static Camera main { get; private set; }
+        public static Camera main;
         private void Awake() => main = this;
         public Vector3 ScreenToWorldPoint(Vector3 position) => position;
     }
@@ -186,22 +185,18 @@ namespace UnityEngine
         public static void Quit() => quitting?.Invoke();
     }
 
-    public class WaitForSeconds
-    {
-        internal float seconds;
-        public WaitForSeconds(float seconds) => this.seconds = seconds;
-    }
+    public record WaitForSeconds(float seconds);
 
     public class SerializeField : Attribute { }
 
-    // Not Unity's: what a host program sets and calls to run the game.
+    // Not Unity's: the host's part.
     public static class Host
     {
         public static readonly Dictionary<string, Action> scenes = new();
         public static readonly Dictionary<string, float> axes = new();
-        public static double time { get; private set; }
-        internal static readonly List<Component> born = new();
-        static readonly List<(MonoBehaviour owner, IEnumerator routine, double until)> waiting = new();
+        public static double time;
+        internal static List<Component> born = new();
+        static List<(MonoBehaviour owner, IEnumerator routine, double until)> waiting = new();
 
         internal static void Run(MonoBehaviour owner, IEnumerator routine)
         {
@@ -221,7 +216,10 @@ namespace UnityEngine
             foreach (var part in parts)
                 part.Send("FixedUpdate");
             foreach (var body in parts.OfType<Rigidbody2D>())
-                body.transform.position += body.velocity * seconds;
+            {
+                body.transform.position = body.target ?? body.transform.position + body.velocity * seconds;
+                body.target = null;
+            }
             foreach (var wait in waiting.ToArray())
                 if (wait.until <= time + 1e-4)
                 {
