@@ -12,7 +12,6 @@ namespace Arkanoid
                 Destroy(other.gameObject.GetComponent<Card>().transform.gameObject);
                 return;
             }
-            other.gameObject.GetComponent<Ball>();
             // Any other collider entering this trigger counts as a death.
             GameManager.instance.OnDie();
 
