@@ -37,8 +37,7 @@ namespace Arkanoid
         public IEnumerator OnBrickCollided(Brick brick)
         {
             // The values run 0 through 4, so a capsule drops with a one-in-five chance.
-            int random = Random.Range(0, 5);
-            if (random == 1)
+            if (Random.Range(0, 5) == 1)
                 Instantiate(cardPrefab, brick.transform.position, Quaternion.identity);
 
             RemoveBrick(brick);
